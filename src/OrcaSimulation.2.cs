@@ -112,6 +112,47 @@ namespace Game.Gameplay
         }
 
         /// <summary>
+        /// Each filled player slot gets a commander, registered under its slot index so that level
+        /// objects find their owner, with the population-cap buff and the level's start location
+        /// for its slot; the starting forces are placed once every commander exists.
+        /// </summary>
+        void InitializeCommanders(PlayerLoadoutSlot[] playerLoadouts, OrcaSessionSettings orcaSettings, RTSGameMap rtsGameMap, SimRequirementValidator requirementValidator)
+        {
+            LevelAttributes levelAttributes = orcaSettings.Level;
+            var initializedCommanders = new CommanderInitializationInfo[playerLoadouts.Length];
+
+            for (int slotIndex = 0; slotIndex < playerLoadouts.Length; ++slotIndex)
+            {
+                PlayerLoadoutSlot loadoutSlot = playerLoadouts[slotIndex];
+                var commanderInitInfo = new CommanderInitializationInfo
+                {
+                    SlotFilled = loadoutSlot.Filled,
+                    SlotAttributes = loadoutSlot.SlotAttributes,
+                    SlotIndex = slotIndex,
+                };
+                initializedCommanders[slotIndex] = commanderInitInfo;
+
+                if (!commanderInitInfo.SlotFilled)
+                    continue;
+
+                commanderInitInfo.CommanderEntity = MakeAndInitializeEntity(new EntityMakerPayload<SimCreationPayload>
+                {
+                    Label = loadoutSlot.CommanderBlueprint.Name,
+                    Blueprint = loadoutSlot.CommanderBlueprint,
+                    LifetimeStage = EntityLifetimeStage.Normal,
+                    CreationPayload = new SimCreationPayload(),
+                });
+                mSlotManager.SetControlEntityForPlayerSlot(slotIndex, commanderInitInfo.CommanderEntity);
+                ApplyCommanderPopulationBuff(commanderInitInfo.CommanderEntity, orcaSettings.PopulationCapBuffID);
+
+                if (slotIndex < levelAttributes.StartLocations.Length)
+                    commanderInitInfo.StartLocation = levelAttributes.StartLocations[slotIndex];
+            }
+
+            InitializeSpawnPoints(initializedCommanders, levelAttributes, rtsGameMap, requirementValidator);
+        }
+
+        /// <summary>
         /// Each commander is skipped if its slot is empty, if it takes no start location, or if it
         /// has no start location assigned.
         /// </summary>
@@ -128,10 +169,9 @@ namespace Game.Gameplay
                 if (!commanderInitInfo.SlotAttributes.ConsumesStartLocation)
                     continue;
 
-                // Only slot indices beyond the start-location count are skipped; an index equal to
-                // the length still passes this check. The start location itself comes from the
-                // commander info, not from this array.
-                if (levelAttributes.StartLocations.Length < commanderInitInfo.SlotIndex)
+                // Slot indices at or beyond the start-location count are skipped. The start
+                // location itself comes from the commander info, not from this array.
+                if (levelAttributes.StartLocations.Length <= commanderInitInfo.SlotIndex)
                     continue;
 
                 LevelAttributes.LoadoutLocation loadoutStartPosition = commanderInitInfo.StartLocation;
@@ -410,5 +450,17 @@ namespace Game.Gameplay
         LevelAttributes mLevelAttributes;
 
         #endregion Member Variables
+    }
+
+    /// <summary>
+    /// What InitializeCommanders learns of one player slot, for InitializeSpawnPoints.
+    /// </summary>
+    class CommanderInitializationInfo
+    {
+        public bool SlotFilled;
+        public PlayerSlotAttributes SlotAttributes;
+        public int SlotIndex;
+        public LevelAttributes.LoadoutLocation StartLocation;
+        public Entity<Sim> CommanderEntity;
     }
 }
