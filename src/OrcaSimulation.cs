@@ -159,7 +159,7 @@ namespace Game.Gameplay
         void InitializeSpawnPoints(CommanderInitializationInfo[] initializedCommanders, LevelAttributes levelAttributes, RTSGameMap rtsGameMap, SimRequirementValidator requirementValidator)
         {
             GridRect gridRect = rtsGameMap.GridRect;
-            var heightRampLayer = rtsGameMap.GetLayer<HeightGridLayer>();
+            var heightGridLayer = rtsGameMap.GetLayer<HeightGridLayer>();
 
             foreach (CommanderInitializationInfo commanderInitInfo in initializedCommanders)
             {
@@ -174,18 +174,18 @@ namespace Game.Gameplay
                 if (levelAttributes.StartLocations.Length <= commanderInitInfo.SlotIndex)
                     continue;
 
-                LevelAttributes.LoadoutLocation loadoutStartPosition = commanderInitInfo.StartLocation;
-                if (loadoutStartPosition == null)
+                LevelAttributes.LoadoutLocation startLocation = commanderInitInfo.StartLocation;
+                if (startLocation == null)
                     continue;
 
                 // The loadout is assumed to be a PlayerSpawnLoadout; any other type makes the cast
                 // throw.
-                PlayerSpawnLoadout loadout = (PlayerSpawnLoadout)loadoutStartPosition.Loadout;
+                PlayerSpawnLoadout loadout = (PlayerSpawnLoadout)startLocation.Loadout;
                 // Map locations are in grid cells, so they are scaled by the cell size to get a
                 // world position. With a cell size of 2 and a cell at (10, 4), the start position
                 // is (20, 8).
-                Vector2 startLocationPosition = new Vector2(gridRect.CellSize* loadoutStartPosition.MapLocation.X, gridRect.CellSize* loadoutStartPosition.MapLocation.Y);
-                Orientation2 baseOrientation = UnityOrientationHelper.GridCellNeighbourToOrientation2(loadoutStartPosition.Orientation);
+                Vector2 startLocationPosition = new Vector2(gridRect.CellSize* startLocation.MapLocation.X, gridRect.CellSize* startLocation.MapLocation.Y);
+                Orientation2 baseOrientation = UnityOrientationHelper.GridCellNeighbourToOrientation2(startLocation.Orientation);
 
                 for (int entityIndex = 0; entityIndex < loadout.StartingEntities.Length; ++entityIndex)
                 {
@@ -208,7 +208,7 @@ namespace Game.Gameplay
                                 CommanderEntity = commanderInitInfo.CommanderEntity,
                                 ParentEntity = commanderInitInfo.CommanderEntity,
                                 HasPosition = true,
-                                Position = heightRampLayer.GetPositionWithHeight(gridRect, entityPos),
+                                Position = heightGridLayer.GetPositionWithHeight(gridRect, entityPos),
                                 HasOrientation = true,
                                 Orientation = baseOrientation,
                             },
@@ -292,7 +292,7 @@ namespace Game.Gameplay
             // use a free offset from the spawn point.
             GridCellID gridCellId = gridRect.GetCellID(placeableEntity.CellX, placeableEntity.CellY);
             Vector2 pos = gridRect.GetCellCenterPosition(gridCellId);
-            Vector3 complete = heightGridLayer.GetPositionWithHeight(gridRect, pos);
+            Vector3 position = heightGridLayer.GetPositionWithHeight(gridRect, pos);
             Orientation2 spawnOrientation = UnityOrientationHelper.GridCellNeighbourToOrientation2(placeableEntity.Orientation);
             Entity<Sim> entity = MakeAndInitializeEntity(new EntityMakerPayload<SimCreationPayload>
             {
@@ -304,7 +304,7 @@ namespace Game.Gameplay
                     CommanderEntity = commanderEntity,
                     ParentEntity = commanderEntity,
                     HasPosition = true,
-                    Position = complete,
+                    Position = position,
                     HasOrientation = true,
                     Orientation = spawnOrientation,
                 },
@@ -322,7 +322,7 @@ namespace Game.Gameplay
             return entity;
         }
 
-        void ApplyCommanderPopulationBuff(Entity<Sim> comanderEntity, Suid populationCapBuffID)
+        void ApplyCommanderPopulationBuff(Entity<Sim> commanderEntity, Suid populationCapBuffID)
         {
             // An empty id means the commander has no population-cap buff, so nothing is pushed.
             if (populationCapBuffID == Suid.Empty)
@@ -337,7 +337,7 @@ namespace Game.Gameplay
             // The one-slot array is reused so that each push does not allocate. It is cleared
             // afterwards so it holds no reference to the buff.
             mBuffScratchpad[0] = buffAttribs;
-            ModifyBuffAction.Execute(comanderEntity, mBuffScratchpad, ModificationOperation.Push, this);
+            ModifyBuffAction.Execute(commanderEntity, mBuffScratchpad, ModificationOperation.Push, this);
             mBuffScratchpad[0] = null;
         }
 
