@@ -201,7 +201,7 @@ namespace Game.Gameplay
                         Entity<Sim> entity = MakeAndInitializeEntity(new EntityMakerPayload<SimCreationPayload>
                         {
                             Label = entityDescriptor.EntityBlueprint.Name,
-                            Blueprint = (EntityBlueprint)entityDescriptor.EntityBlueprint,
+                            Blueprint = entityDescriptor.EntityBlueprint,
                             LifetimeStage = EntityLifetimeStage.Normal, // Normal instead of Load so building montages play correctly
                             CreationPayload = new SimCreationPayload
                             {
@@ -216,7 +216,7 @@ namespace Game.Gameplay
 
                         // Structures that need a tag to build on are connected to an anchor after
                         // they spawn.
-                        ConstructionAttributes constructionAttribs = ((EntityBlueprint)entityDescriptor.EntityBlueprint).GetElement<ConstructionAttributes>();
+                        ConstructionAttributes constructionAttribs = entityDescriptor.EntityBlueprint.GetElement<ConstructionAttributes>();
                         // This is basically a check to see if this entity is a structure.
                         if (constructionAttribs != null && !constructionAttribs.TagRequiredToBuildOn.IsEmpty())
                         {
@@ -252,7 +252,7 @@ namespace Game.Gameplay
 
                 // A player slot of -1 marks an unowned level object, which gets no commander.
                 Entity<Sim> commanderEntity = placeableEntity.PlayerSlot == -1 ? Entity<Sim>.None : mSlotManager.GetControlEntityByPlayerSlot(placeableEntity.PlayerSlot);
-                EntityBlueprint blueprint = (EntityBlueprint)placeableEntity.EntityBlueprint;
+                EntityBlueprint blueprint = placeableEntity.EntityBlueprint;
 
                 // Don't create a sighting entity that does not have an owner
                 if(commanderEntity == Entity<Sim>.None && blueprint.GetElement<SightAttributes>() != null)
@@ -287,7 +287,7 @@ namespace Game.Gameplay
         /// </summary>
         Entity<Sim> CreateEntity(LevelAttributes.PlaceableEntityDescriptor placeableEntity, Entity<Sim> commanderEntity, GridRect gridRect, HeightGridLayer heightGridLayer)
         {
-            EntityBlueprint blueprint = (EntityBlueprint)placeableEntity.EntityBlueprint;
+            EntityBlueprint blueprint = placeableEntity.EntityBlueprint;
             // Level objects are snapped to the centre of their cell, unlike starting units, which
             // use a free offset from the spawn point.
             GridCellID gridCellId = gridRect.GetCellID(placeableEntity.CellX, placeableEntity.CellY);
